@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using DigitalRuby.Tween;
-using rest;
 using SimpleJSON;
 
 public static class USER
