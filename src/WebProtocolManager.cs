@@ -12,27 +12,27 @@ public class WebProtocolManager : MonoBehaviour
 
 	public static WebProtocolManager Instance;
 	public static string WEB_URL = "http://203.0.113.10:8080/";
-	static string URL_SIGNUP = WEB_URL + "Game/user/signup";
-	static string URL_LOGIN = WEB_URL + "Game/user/login";
-    static string URL_DEPOSIT = WEB_URL + "Game/event/in_call_money";
-    static string URL_WITHDRAW = WEB_URL + "Game/event/out_call_money";
-    static string URL_INOUTLIST = WEB_URL + "Game/event/in_out_list";
-    static string URL_JACKPOTMONEY = WEB_URL + "Game/info/jackpot_money";
-    static string URL_MYINFO = WEB_URL + "Game/info/myinfo";
+	static string URL_SIGNUP => WEB_URL + "Game/user/signup";
+	static string URL_LOGIN => WEB_URL + "Game/user/login";
+    static string URL_DEPOSIT => WEB_URL + "Game/event/in_call_money";
+    static string URL_WITHDRAW => WEB_URL + "Game/event/out_call_money";
+    static string URL_INOUTLIST => WEB_URL + "Game/event/in_out_list";
+    static string URL_JACKPOTMONEY => WEB_URL + "Game/info/jackpot_money";
+    static string URL_MYINFO => WEB_URL + "Game/info/myinfo";
 
-    static string URL_ROOM = WEB_URL + "Game/room/get_info";
+    static string URL_ROOM => WEB_URL + "Game/room/get_info";
 
-    static string URL_CHANEL = WEB_URL + "Game/ip_status/get_ip_info";
+    static string URL_CHANEL => WEB_URL + "Game/ip_status/get_ip_info";
 
-    static string URL_CONNECTINFO = WEB_URL + "Game/in_game/server_info";
+    static string URL_CONNECTINFO => WEB_URL + "Game/in_game/server_info";
 
-    static string URL_HELPBANK = WEB_URL + "Game/help/bank_info";
+    static string URL_HELPBANK => WEB_URL + "Game/help/bank_info";
 
-    static string URL_HELPINFO = WEB_URL + "Game/help/info";
+    static string URL_HELPINFO => WEB_URL + "Game/help/info";
 
-    static string URL_NOTICE = WEB_URL + "Adm/event/get_valid_notice";
+    static string URL_NOTICE => WEB_URL + "Adm/event/get_valid_notice";
 
-    static string URL_EDITINFO = WEB_URL + "Game/user/update_info";
+    static string URL_EDITINFO => WEB_URL + "Game/user/update_info";
 
     Dictionary<string, string> text_headers = new Dictionary<string,string>();
 
