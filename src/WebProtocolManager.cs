@@ -272,7 +272,7 @@ public class WebProtocolManager : MonoBehaviour
                                                 Panel_Lobby_Shop panel = (Panel_Lobby_Shop)GameManager.Instance.GetFrameworkLobby().GetPanel(Framework_Lobby.PanelMode.Shop);
                                                 panel.SetBreakdown();
                                             });
-                                                                   
+            GetMyInfo();
         }
 
         if (pleaseWait != null)

@@ -92,6 +92,29 @@ public static class Harness
 		Thread.Sleep(5);
 	}
 
+	/// <summary>
+	/// A person of the server stand-in who opens a private room from a plain room client and stays
+	/// seated there, so that the Player's user can join the room.
+	/// </summary>
+	public static FreeNet.CNetSession PrivateRoomOwner(string id, int bank, string password)
+	{
+		NewUser(id, bank * 2);
+		int port;
+		lock (Server.store) port = Server.store.Channels.Find(c => c.Level.Id == 99).Port;
+		FreeNet.CNetSession owner = FreeNet.CNetSession.Connect("127.0.0.1", port);
+		owner.start_receive();
+		FreeNet.CPacket init = FreeNet.CPacket.create((short)GameServerMI.PROTOCOL.USER_INIT);
+		init.push(id);
+		owner.send(init);
+		Thread.Sleep(100);
+		FreeNet.CPacket create = FreeNet.CPacket.create((short)GameServerMI.PROTOCOL.CREATE_GAME_ROOM_REQ);
+		create.push(bank);
+		create.push(password);
+		owner.send(create);
+		Thread.Sleep(100);
+		return owner;
+	}
+
 	/// <summary>Runs a Player command and what it prints.</summary>
 	public static string Do(string command)
 	{
