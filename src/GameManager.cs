@@ -38,7 +38,7 @@ public class GameManager
 
 	/// <summary>
 	/// The popups of the scene before are gone with it. The Title and the Lobby play the lobby
-	/// music; the Game scene starts its own.
+	/// music; the Game scene starts its own. The Lobby shows the balance that a round left.
 	/// </summary>
 	public void StartScene()
 	{
@@ -48,6 +48,10 @@ public class GameManager
 		if (scene == "Title" || scene == "Lobby")
 		{
 			BGMPlayer.player.changeMusicToLobby();
+		}
+		if (scene == "Lobby")
+		{
+			WebProtocolManager.Instance.GetMyInfo();
 		}
 	}
 

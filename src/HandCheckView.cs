@@ -17,6 +17,7 @@ public class HandCheckView : MonoBehaviour {
 	public UnityAction callbackOnOpenDone;
 
 	private bool opening;
+	private UnityAction closing;
 	private bool spreadKept;
 	private Vector3 spreadPosition;
 
@@ -53,12 +54,25 @@ public class HandCheckView : MonoBehaviour {
 		StartCoroutine(delayedOpenJob(seconds, onDone));
 	}
 
+	// a close asked for while one runs waits for it, so that both callbacks run
 	public void closeHand(UnityAction onDone) {
-		if(gameObject.activeInHierarchy) {
-			StartCoroutine(animate(transform.localScale, new Vector3(0f, 0f, 1f), onDone));
-		} else if(onDone != null) {
-			onDone();
+		if(!gameObject.activeInHierarchy) {
+			if(onDone != null) onDone();
+		} else if(closing != null) {
+			closing += onDone;
+		} else {
+			closing = delegate {};
+			closing += onDone;
+			StartCoroutine(animate(transform.localScale, new Vector3(0f, 0f, 1f), delegate {
+				UnityAction done = closing;
+				closing = null;
+				done();
+			}));
 		}
+	}
+
+	void OnDisable() {
+		closing = null;
 	}
 
 	private IEnumerator animate(Vector3 from, Vector3 to, UnityAction onDone) {

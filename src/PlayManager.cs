@@ -312,7 +312,7 @@ public class PlayManager : MonoBehaviour {
 			int mappedIndex = MappedIndex( seatIndex );
 			Debug.Log( "Original Name : " + players[mappedIndex].playerName + " // New Name : " + name);
 			if( players[mappedIndex].playerName.Equals(name)){
-				if( dealerSeat != mappedIndex){
+				if( dealerSeat != seatIndex){
 					players[mappedIndex].setBet( nowsBetting );
 				}
 				players[mappedIndex].dealer = isDealer;

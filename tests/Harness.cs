@@ -28,7 +28,7 @@ public static class Harness
 		int http = FreePort();
 		for (int tries = 0; ; tries++)
 		{
-			Server = new StandInServer(http, 20000 + new System.Random().Next(400) * 100, new[] { "AGENT1" }, 7) { BotJoinMs = 200, PauseMs = 300 };
+			Server = new StandInServer(http, 20000 + new System.Random().Next(400) * 100, new[] { "AGENT1" }, 7) { BotJoinMs = 200, PauseMs = 300, KeepAliveMs = 500 };
 			try { Server.Start(); break; }
 			catch (SocketException) when (tries < 5) { Server.Stop(); }
 		}
@@ -62,6 +62,13 @@ public static class Harness
 		ReconnectionTimeCounter.timeLeft = 0;
 		SceneManager.LoadScene(scene);
 		Run(0.2f);
+	}
+
+	/// <summary>Starts the server stand-in again: every room and connection is gone, the users stay.</summary>
+	public static void EmptyRooms()
+	{
+		Server.Stop();
+		Server.Start();
 	}
 
 	/// <summary>A user of the server stand-in with the given coins.</summary>

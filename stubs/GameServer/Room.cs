@@ -164,6 +164,10 @@ namespace GameServer
 				case PROTOCOL.CALL_SECOND_CARD:
 					if (s.Playing && r.Phase >= Phase.Card2) GiveCard(r, s, 1, PROTOCOL.SECOND_CARD);
 					break;
+				// a seat that came back shows the result too, and the next round waits for it
+				case PROTOCOL.GAME_DONE:
+					if (r.Phase == Phase.Result) s.Done = true;
+					break;
 			}
 			if (s.Dropped) return;
 			switch (p)
@@ -217,9 +221,6 @@ namespace GameServer
 					break;
 				case PROTOCOL.DEALER_TURN_DONE:
 					if ((r.Phase == Phase.DealerChoice || r.Phase == Phase.DealerDraw) && dealer) Finish(r);
-					break;
-				case PROTOCOL.GAME_DONE:
-					if (r.Phase == Phase.Result) s.Done = true;
 					break;
 			}
 			Advance(r);
@@ -749,7 +750,7 @@ namespace GameServer
 						if (d.Auto) Finish(r);
 						break;
 					case Phase.Result:
-						if (play.All(s => s.Auto || s.Done)) EndRound(r);
+						if (play.All(s => s.User.Bot || s.Conn == null || s.Done)) EndRound(r);
 						break;
 				}
 			}

@@ -15,8 +15,9 @@ namespace GameServer
 	{
 		public readonly Store store;
 		// bots sit down this long after a person or the bot before them; a bot dealer waits PauseMs before it
-		// starts a round or chooses, and PauseMs / 3 per player for the others' third-card show
-		public int BotJoinMs = 2000, PauseMs = 3000;
+		// starts a round or chooses, and PauseMs / 3 per player for the others' third-card show; every
+		// connection gets a KEEP_ALIVE each KeepAliveMs
+		public int BotJoinMs = 2000, PauseMs = 3000, KeepAliveMs = 5000;
 
 		readonly int httpPort;
 		readonly Random rng;
@@ -34,6 +35,8 @@ namespace GameServer
 
 		public void Start()
 		{
+			stopped = false;
+			listeners.Clear();
 			http = new HttpListener();
 			http.Prefixes.Add("http://127.0.0.1:" + httpPort + "/");
 			http.Start();
@@ -45,7 +48,7 @@ namespace GameServer
 				listeners.Add(l);
 				new Thread(() => AcceptLoop(c, l)) { IsBackground = true }.Start();
 			}
-			keepAlive = new Timer(_ => KeepAlive(), null, 5000, 5000);
+			keepAlive = new Timer(_ => KeepAlive(), null, KeepAliveMs, KeepAliveMs);
 		}
 
 		public void Stop()

@@ -107,8 +107,10 @@ public static class Host
 		}
 	}
 
+	/// <summary>The control at path, which must be shown: a user can't reach a hidden one.</summary>
 	static T Need<T>(string path) where T : Component
 	{
+		if (!Find(path).activeInHierarchy) throw new Exception(path + " is not shown");
 		T c = Find(path).GetComponent<T>();
 		if (c == null) throw new Exception(path + " has no " + typeof(T).Name);
 		return c;
