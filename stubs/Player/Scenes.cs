@@ -102,7 +102,8 @@ static class Scenes
 			GameObject item = Object.Instantiate(Resources.Load<GameObject>("ListItem_LevelInfo"));
 			item.name = "Level" + (i + 1);
 			item.transform.SetParent(rooms.transform, false);
-			item.transform.Find("Enter").gameObject.AddComponent<UI_ButtonAni>();
+			Button enter = item.transform.Find("Enter").GetComponent<Button>();
+			enter.onClick.AddPersistentListener(enter.gameObject.AddComponent<UI_ButtonAni>(), "OnClick");
 			main.levelItem[i] = item.GetComponent<UI_ListItem_LevelInfo>();
 			carousel.screenObjects[i] = item;
 		}
