@@ -93,7 +93,7 @@ public class Panel_Lobby_Main : UI_Panel {
      */
     public void Bind(LevelInfo[] list) {
         m_levelList = list;
-        Renew();
+        resetLobbyPanel();
     }
 
     /**

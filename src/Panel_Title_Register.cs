@@ -172,6 +172,7 @@ public class Panel_Title_Register : UI_Panel
         }
         if (string.IsNullOrEmpty(m_inputManagerCode.text)) {
             UIManager.Instance.ErrorMessageBox(Lang.Instance.getValue("FillBlank") + " (" +Lang.Instance.getValue("ManagerCode") + ")");
+            return false;
         }
         return true;
     }

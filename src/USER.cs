@@ -212,7 +212,7 @@ public static class USER
 			try 
 			{
 				// Turns JSON nulls into empty strings so the string casts below never get null.
-				String aJson = text.Replace("null", "\"\"");
+				String aJson = System.Text.RegularExpressions.Regex.Replace(text, "\"(?:[^\"\\\\]|\\\\.)*\"|null", m => m.Value == "null" ? "\"\"" : m.Value);
 
 				JSONNode root = JSON.Parse(aJson);
 

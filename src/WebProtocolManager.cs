@@ -481,7 +481,7 @@ public class WebProtocolManager : MonoBehaviour
 
             if(Framework_Lobby.instance != null)
             {
-                Framework_Lobby.instance.GetPanelMain().Renew();
+                Framework_Lobby.instance.GetPanelMain().resetLobbyPanel();
             }
             
 

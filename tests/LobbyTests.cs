@@ -15,6 +15,8 @@ public class LobbyTests
 	{
 		NewUser("lobbymain1", 30000);
 		lock (Server.store) Server.store.Jackpot = 1000000;
+		USER.UserLevel.setLevels(new long[] { 1000, 100000, 2000000 });
+		typeof(Panel_Lobby_Main).GetField("m_levelList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		SignIn("lobbymain1");
 		string main = Show("Canvas/Main");
 		Assert.Contains("Coin \"30,000\"", main);
@@ -51,12 +53,12 @@ public class LobbyTests
 	[Fact]
 	public void UserInfoShowsTheLevelBarAndChangesThePhone()
 	{
-		NewUser("lobbyinfo1", 30000);
+		NewUser("lobbyinfo1", 30000).Nick = "Knull Lin";
 		SignIn("lobbyinfo1");
 		Do("click Canvas/Main/Profile");
 		Run(0.2f);
 		string info = Show("Canvas/UserInfo");
-		Assert.Contains("Name \"Nicklobbyinfo1\"", info);
+		Assert.Contains("Name \"Knull Lin\"", info);
 		Assert.Contains("Coin \"30,000\"", info);
 		Assert.Contains("LevelBar (Lobby/bar) fill 0.13", info);
 		Assert.Contains("Min \"20,000\"", info);

@@ -73,8 +73,8 @@ public class TitleTests
 		Form("freshid1", "secret1", "secret1", "Other Name", "0933000001", "NOPE9");
 		Assert.Equal(L("NoMatchManagerCode"), Message());
 		Form("freshid1", "secret1", "secret1", "Other Name", "0933000001", "");
-		Assert.True(RunUntil(() => UIManager.Instance.m_popupList.Count == 2));
-		Assert.Equal(L("NoMatchManagerCode"), Message());
+		Run(1f);
+		Assert.Single(UIManager.Instance.m_popupList);
 		Assert.Contains(L("ManagerCode"), Message());
 	}
 
