@@ -142,19 +142,25 @@ public class GameTests
 		Sit("gamedealer1", 30000);
 		Jackpot(false);
 		Assert.True(RunUntil(() => Pm.playerMe.dealer && Show("Canvas/Seats/Seat7").Contains("Bet \"5,000\""), 60), Show());
-		Assert.True(RunUntil(() => Shown("Canvas/DealerChoice") || ResultsShown(), 60), Show());
+		Assert.True(RunUntil(() => Shown("Canvas/DealerChoice") || Pm.playerDealer.ResultMoneyBuffer != 0, 60), Show());
 		if (Shown("Canvas/DealerChoice"))
 		{
 			int target = Enumerable.Range(0, 7).FirstOrDefault(i => Shown("Canvas/DealerChoice/Catch" + i) && Pm.players[i].catchable);
 			Assert.True(Shown("Canvas/DealerChoice/Catch" + target), "a catch button for each catchable seat");
 			Do("click Canvas/DealerChoice/Catch" + target);
 			Assert.True(RunUntil(() => Shown("Canvas/Seats/Seat" + target + "/Winner/Win") || Shown("Canvas/Seats/Seat" + target + "/Winner/Lose")), Show());
-			Assert.True(RunUntil(() => Shown("Canvas/DealerChoice") || ResultsShown()), Show());
+			Assert.True(RunUntil(() => Shown("Canvas/DealerChoice") || Pm.playerDealer.ResultMoneyBuffer != 0), Show());
 			if (Shown("Canvas/DealerChoice")) Do("click Canvas/DealerChoice/Check");
 		}
 		else
 			Assert.True(Pm.playerMe.auto || CardDefine.CardInt.getSumSKM(Pm.playerMe.finalCards) < 4 || Pm.playerMe.myCards.Count == 3);
-		Assert.True(RunUntil(ResultsShown, 30), Show());
+		// the result show steps the dealer's bank label seat by seat, 2 s apart, up to the server's final bank
+		Assert.True(RunUntil(() => Pm.playerDealer.ResultMoneyBuffer != 0, 30), Show());
+		int bank;
+		lock (Server.store) bank = Server.store.RoomOf("gamedealer1", out _).Bank;
+		Run(2 * Pm.players.Count(p => p.imPlaying && !p.dealer) + 1);
+		Assert.Contains("Bet \"" + bank.ToString("N0") + "\"", Show("Canvas/Seats/Seat7"));
+		Assert.True(ResultsShown(), Show());
 		Assert.True(RunUntil(() => Show("Canvas/Seats/Seat7/Money").Contains(Money("gamedealer1").ToString("N0"))), Show());
 	}
 
@@ -225,10 +231,16 @@ public class GameTests
 	[Fact]
 	public void ExitLeavesAtOnceOrAtTheRoundsEndAndTheLobbyHoldsReentry()
 	{
-		Server.BotJoinMs = 3000;
-		try { Sit("gameexit1", 3000); AskExit(); }
-		finally { Server.BotJoinMs = 200; }
+		Sit("gameexit1", 30000);
+		Jackpot(true);
+		lock (Server.store) Server.store.Jackpot = 1000000;
+		Assert.True(RunUntil(() => Shown("Canvas/JackpotWin"), 60), Show());
+		long coins = Money("gameexit1");
+		AskExit();
 		Assert.True(RunUntil(() => Scene() == "Lobby", 2));
+		Run(1);
+		Assert.Equal(coins, Money("gameexit1"));
+		lock (Server.store) Server.store.Users["gameexit1"].Money = 3000;
 		Do("click Canvas/Main/UI_GroupRoom/Level1/Enter");
 		Assert.True(RunUntil(() => Shown("Canvas/Popup_ReEnterWait(Clone)")));
 		SeatOf("gameexit1");
@@ -291,6 +303,8 @@ public class GameTests
 			Assert.Equal(cards.Where(c => c != 0), Pm.playerMe.finalCards.Take(2));
 			string face = "(Cards/" + CardDefine.CardInt.ToShape(cards[0]) + "_" + CardDefine.CardInt.ToValue(cards[0]) + ")";
 			Assert.True(RunUntil(() => Show("Canvas/Seats/Seat7/Cards").Contains(face) || Show("Canvas/Hand").Contains(face), 3), Show());
+			Server.PauseMs = 300;
+			Assert.True(RunUntil(BetOpen, 120), Show());
 		}
 		finally
 		{

@@ -327,12 +327,13 @@ namespace GameServer
 			TryStart(r);
 		}
 
-		// A person whose connection dropped during the round comes back to the seat; the stand-in plays the seat
-		// to the round's end.
+		// A person whose connection dropped during the round comes back to the seat and plays it on from there.
 		void Rejoin(Conn c, Room r, int k)
 		{
 			Seat s = r.Seats[k];
 			s.Conn = c;
+			s.Dropped = false;
+			if (r.Phase == Phase.Result) s.Done = true;	// the result was shown before the return
 			c.Room = r;
 			c.Seat = s;
 			Send(c, PROTOCOL.ENTER_GAME_ROOM_DONE, k);
@@ -376,9 +377,10 @@ namespace GameServer
 		void AfterLeave(Room r)
 		{
 			if (r.Dead) return;
-			if (r.Phase == Phase.WaitStart && (r.D == null || r.Count < 2)) SetPhase(r, Phase.Idle);
+			if ((r.Phase == Phase.WaitStart || r.Phase == Phase.Bonus) && (r.D == null || r.Count < 2)) SetPhase(r, Phase.Idle);
 			FillBots(r);
 			TryStart(r);
+			Advance(r);
 		}
 
 		// A table with a person and fewer than three seats taken gets a bot, one after another.
@@ -544,7 +546,6 @@ namespace GameServer
 		void Bonus(Room r)
 		{
 			List<Seat> seats = r.Seats.Where(o => o != null).ToList();
-			foreach (Seat s in seats) s.Playing = true;
 			SetPhase(r, Phase.Bonus);
 			if (store.Jackpot <= 0)
 			{
@@ -649,20 +650,21 @@ namespace GameServer
 			d.User.Money += bank;
 			r.Bank = (int)bank;
 			store.Jackpot += bets / 100;
-			int next = NextDealer(r);
-			r.Held = next == r.Dealer ? r.Held + 1 : 0;
-			string game = next != r.Dealer ? "NEW_GAME" : r.Held <= 3 ? "DEALER_THREE" : "CONTINUE_GAME";
 			All(r, PROTOCOL.RESULT, Json(new {
 				user = seats.Where(s => s != d).Select(s => new { name = s.User.Id, seat = Array.IndexOf(r.Seats, s),
 					result = s.Win ? "win" : "lose", bet = s.Bet, money = s.User.Money, card = s.Cards }),
 				dealer = new { dealerbet = r.Bank, money = d.User.Money, card = d.Cards } }));
-			All(r, PROTOCOL.DEALER_RESULT, Json(new { game = game, warring_count = r.Held, table_batting = r.Bank, dealer_money = d.User.Money }));
 			SetPhase(r, Phase.Result);
 		}
 
-		// After every GAME_DONE: reserved exits, seats whose connection stayed away and bots that cannot bank leave.
+		// After every GAME_DONE: the dealer's result, then reserved exits, seats whose connection stayed away and bots
+		// that cannot bank leave.
 		void EndRound(Room r)
 		{
+			int next = NextDealer(r);
+			r.Held = next == r.Dealer ? r.Held + 1 : 0;
+			string game = next != r.Dealer ? "NEW_GAME" : r.Held <= 3 ? "DEALER_THREE" : "CONTINUE_GAME";
+			All(r, PROTOCOL.DEALER_RESULT, Json(new { game = game, warring_count = r.Held, table_batting = r.Bank, dealer_money = r.D.User.Money }));
 			for (int k = 0; k < 8; k++)
 			{
 				Seat s = r.Seats[k];
