@@ -98,6 +98,8 @@ public class CountDownTimer : MonoBehaviour
             }
             if (eventPosition < TimerEvents.Length)
                 eventTime = TimerEvents[eventPosition].triggerTime;
+            else
+                eventTime = -999;
         }
 
         count = countToGo;

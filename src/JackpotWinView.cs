@@ -94,7 +94,7 @@ public class JackpotWinView : MonoBehaviour {
 
     IEnumerator WinMoneyAniJob()
     {
-        int showmoney = 0;
+        long showmoney = 0;
         float timer = 0f;
         float timeToGo = 3f;
         bool done = false;
@@ -110,7 +110,7 @@ public class JackpotWinView : MonoBehaviour {
             }
 
             float r = Helper.Easer.quint(timer, 0, 1f, timeToGo);
-            showmoney = (int)(((float)winMoney) * r);
+            showmoney = (long)(((double)winMoney) * r);
             winMoneyText.text = "" + string.Format("{0:N0}", showmoney);
 
             yield return new WaitForEndOfFrame();

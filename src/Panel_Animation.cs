@@ -70,7 +70,7 @@ public class Panel_Animation : MonoBehaviour
     while(timeCounter < timeLength)
     {
       timeCounter += Time.deltaTime;
-      float move = Helper.Easer.cubicOut(timeCounter, 0 ,-(moveAmout), timeLength);
+      float move = Helper.Easer.cubicOut(timeCounter, moveAmout - height ,-(moveAmout), timeLength);
       rect.localPosition = new Vector3(0, move, 0);
       yield return new WaitForEndOfFrame();
     }

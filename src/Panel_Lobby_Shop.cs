@@ -37,9 +37,10 @@ public class Panel_Lobby_Shop : UI_Panel {
     void Update() {
         m_textBInfo.text = Lang.Instance.getValue("BInfo") + "\n" + USER.MyInfo.b_info;
         // Shows the balance left after the typed withdrawal. For example, 50000 coins minus 12000
-        // shows "38,000". int.Parse throws if the field holds non-digits.
-        if (m_inputWithdrawCoin.text.Length > 0) {
-            m_textHaveCoin.text = string.Format("{0:N0}", (USER.MyInfo.ip - int.Parse(m_inputWithdrawCoin.text)));
+        // shows "38,000". A field that holds no number shows the whole balance.
+        long withdraw;
+        if (long.TryParse(m_inputWithdrawCoin.text, out withdraw)) {
+            m_textHaveCoin.text = string.Format("{0:N0}", (USER.MyInfo.ip - withdraw));
         } else {
             m_textHaveCoin.text = string.Format("{0:N0}", USER.MyInfo.ip);
         }
@@ -135,12 +136,13 @@ public class Panel_Lobby_Shop : UI_Panel {
      * 출금버튼 누른 후 확인창. 정보가 없을 경우 Error 처리
      */
     public void OnClickWithdrawOk() {
-        if (string.IsNullOrEmpty(m_inputWithdrawCoin.text)) {
+        long withdraw;
+        if (!long.TryParse(m_inputWithdrawCoin.text, out withdraw)) {
             UIManager.Instance.ErrorMessageBox(Lang.Instance.getValue("InputWithdraw"));
             return;
         }
         // Only the balance is checked before confirmation. The minimum is checked after.
-        if (int.Parse(m_inputWithdrawCoin.text) > USER.MyInfo.ip) {
+        if (withdraw > USER.MyInfo.ip) {
             UIManager.Instance.ErrorMessageBox(Lang.Instance.getValue("NotEnoughCoins"));
             return;
         }
@@ -171,7 +173,7 @@ public class Panel_Lobby_Shop : UI_Panel {
      * 출금 처리작업
      */
     public void CallWithdraw() {
-        if (int.Parse(m_inputWithdrawCoin.text) < MIN_WITHDRAW) {
+        if (long.Parse(m_inputWithdrawCoin.text) < MIN_WITHDRAW) {
             UIManager.Instance.ErrorMessageBox(Lang.Instance.getValue("MinWithdraw"));
             return;
         }
@@ -183,10 +185,11 @@ public class Panel_Lobby_Shop : UI_Panel {
      * 최대 금액보다 넘을경우 처리
      */
     public void InputWithdrawHandle() {
-        if (isNum(m_inputWithdrawCoin.text)) {
-            // Clamps the typed amount to the current balance. It only runs when the text is all
-            // digits.
-            if (int.Parse(m_inputWithdrawCoin.text) > USER.MyInfo.ip) {
+        long withdraw;
+        if (long.TryParse(m_inputWithdrawCoin.text, out withdraw)) {
+            // Clamps the typed amount to the current balance. It only runs when the text is a
+            // number.
+            if (withdraw > USER.MyInfo.ip) {
                 m_inputWithdrawCoin.text = USER.MyInfo.ip.ToString();
             }
         }
@@ -196,8 +199,9 @@ public class Panel_Lobby_Shop : UI_Panel {
      * 0보다 작을경우 처리
      */
     public void InputDepositHandle() {
-        if (isNum(m_inputDepositCoin.text)) {
-            if (int.Parse(m_inputDepositCoin.text) < 0) {
+        long deposit;
+        if (long.TryParse(m_inputDepositCoin.text, out deposit)) {
+            if (deposit < 0) {
                 m_inputDepositCoin.text = string.Empty;
             }
         }
@@ -208,7 +212,7 @@ public class Panel_Lobby_Shop : UI_Panel {
      */
     public bool isNum(string str) {
         // Only ASCII 0-9 pass. A sign, space or separator makes it false. A digit string past the
-        // int range still passes, and int.Parse on it throws OverflowException.
+        // int range still passes.
         if (str == string.Empty) return false;
         for (int i = 0; i < str.Length; i++) {
             if (str[i] < '0' || str[i] > '9') {

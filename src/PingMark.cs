@@ -145,6 +145,10 @@ public class PingMark : MonoBehaviour {
             }
             else
             {
+                if (disconnectAni != null)
+                {
+                    StopCoroutine(disconnectAni);
+                }
                 if (state < Icon.Length)
                 {
                     iconimg.sprite = Icon[state];

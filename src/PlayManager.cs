@@ -702,6 +702,7 @@ public class PlayManager : MonoBehaviour {
 		PlayerActor player = playerWho(loginId);
 		if( player == null ){
 			Debug.LogError("플레이어 정보 불일치.");
+			return;
 		}
 		
 		player.setBet(betSize, true );

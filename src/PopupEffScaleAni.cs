@@ -67,7 +67,7 @@ public class PopupEffScaleAni : PopupEffAni
 
         isReady = false;
 
-        if (darkScreen != null)
+        if (showDarkScreen && ShouldCloseDarkScreen)
 		{
 			darkScreen.SetActive (false);
 		}

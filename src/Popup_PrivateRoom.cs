@@ -45,10 +45,9 @@ public class Popup_PrivateRoom : MonoBehaviour {
 			pl.play(1);
 		}
 
-		// Parsing throws on empty or non-numeric input. Out-of-range deposits return without a
-		// message.
-		int bank = int.Parse(m_bankMoney.text);
-		if(bank < min || bank > max || bank > USER.MyInfo.ip){
+		// Empty, non-numeric and out-of-range deposits return without a message.
+		int bank;
+		if(!int.TryParse(m_bankMoney.text, out bank) || bank < min || bank > max || bank > USER.MyInfo.ip){
 			return;
 		}
 
@@ -71,7 +70,8 @@ public class Popup_PrivateRoom : MonoBehaviour {
 	/// </summary>
 	public void ControlBankMoney()
     {
-        long curBankMoney = long.Parse(m_bankMoney.text);
+        long curBankMoney;
+        long.TryParse(m_bankMoney.text, out curBankMoney);
         bool bValue = (curBankMoney >= min) && (curBankMoney <= max);
         okButton.interactable = bValue && (curBankMoney <= USER.MyInfo.ip);
         text_alert.gameObject.SetActive(!bValue);

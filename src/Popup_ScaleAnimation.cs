@@ -63,7 +63,7 @@ public class Popup_ScaleAnimation : PopupEffAni
 			yield return new WaitForEndOfFrame();
 		}
 
-        if (onDone != null) onDone();
+        if (on && onDone != null) onDone();
         work = null;
 
         if (onDone != null)

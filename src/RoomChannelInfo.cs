@@ -32,6 +32,7 @@ public class RoomChannelInfo : MonoBehaviour
 
   private List<ChannelInfo> infoList;
   private bool channelInfoReady = false;
+  private Coroutine enterJob;
   
   void Awake()
   {
@@ -131,8 +132,8 @@ public class RoomChannelInfo : MonoBehaviour
 
   public void tryEnterRoom(int level, int banksize)
   {
-    StopCoroutine("tryEnterJob");
-    StartCoroutine(tryEnterJob(level, banksize));
+    if(enterJob != null) StopCoroutine(enterJob);
+    enterJob = StartCoroutine(tryEnterJob(level, banksize));
   }
 
   IEnumerator tryEnterJob(int level, int banksize)
@@ -159,8 +160,8 @@ public class RoomChannelInfo : MonoBehaviour
   /// </summary>
   int compare1(ChannelInfo x, ChannelInfo y)
   {
-    if(x.user_count != 0 && y.user_count  != 0) return x.user_count < y.user_count? -1 : 1;
-    return x.user_count == 0 ? 1 : -1;
+    if(x.user_count != 0 && y.user_count  != 0) return x.user_count.CompareTo(y.user_count);
+    return x.user_count == y.user_count ? 0 : x.user_count == 0 ? 1 : -1;
   }
   /// <summary>
   /// Channels under the limit come first, fullest first, so players fill a partly used channel
@@ -168,23 +169,23 @@ public class RoomChannelInfo : MonoBehaviour
   /// </summary>
   int compare8(ChannelInfo x, ChannelInfo y)
   {
-    if(x.user_count < 8 && y.user_count < 8) return x.user_count > y.user_count? -1 : 1;
-    return x.user_count < y.user_count? -1 : 1;
+    if(x.user_count < 8 && y.user_count < 8) return y.user_count.CompareTo(x.user_count);
+    return x.user_count.CompareTo(y.user_count);
   }
   int compare16(ChannelInfo x, ChannelInfo y)
   {
-    if(x.user_count < 16 && y.user_count < 16) return x.user_count > y.user_count? -1 : 1;
-    return x.user_count < y.user_count? -1 : 1;
+    if(x.user_count < 16 && y.user_count < 16) return y.user_count.CompareTo(x.user_count);
+    return x.user_count.CompareTo(y.user_count);
   }
   int compare24(ChannelInfo x, ChannelInfo y)
   {
-    if(x.user_count < 24 && y.user_count < 24) return x.user_count > y.user_count? -1 : 1;
-    return x.user_count < y.user_count? -1 : 1;
+    if(x.user_count < 24 && y.user_count < 24) return y.user_count.CompareTo(x.user_count);
+    return x.user_count.CompareTo(y.user_count);
   }
   int compare32(ChannelInfo x, ChannelInfo y)
   {
-    if(x.user_count < 32 && y.user_count < 32) return x.user_count > y.user_count? -1 : 1;
-    return x.user_count < y.user_count? -1 : 1;
+    if(x.user_count < 32 && y.user_count < 32) return y.user_count.CompareTo(x.user_count);
+    return x.user_count.CompareTo(y.user_count);
   }
 
   /// <summary>
@@ -262,7 +263,7 @@ public class RoomChannelInfo : MonoBehaviour
     }
     else
     {
-      list.Sort((x,y)=>{return x.user_count < y.user_count? -1 : 1;});
+      list.Sort((x,y)=>{return x.user_count.CompareTo(y.user_count);});
       Debug.Log("모든 채널이 혼잡함. 유저가 적은쪽으로 들어감");
     }
 

@@ -16,10 +16,11 @@ public class UI_ButtonAni : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each click starts a new coroutine, and the timer field is shared between them.
+	/// Each click restarts the animation.
 	/// </summary>
 	public void OnClick()
 	{
+		StopAllCoroutines();
 		StartCoroutine(buttonAniJob());
 	}
 	

@@ -35,7 +35,7 @@ public class UI_ShineEffect : MonoBehaviour
             return;
         }
 
-        rotation = Helper.Easer.linear(timeCounter, 0, rotationAmount - rotation,timeLength);
+        rotation = Helper.Easer.linear(timeCounter, 0, rotationAmount,timeLength);
 
         // The scale rises to scaleAmount at half time and falls back to 0 at the end.
         float sinvalue = Mathf.Lerp(0, scaleAmount * 2, timeCounter / timeLength);

@@ -43,7 +43,7 @@ public class Waitingtimer : MonoBehaviour {
 				},
 				(t) =>
 				{
-					gameObject.SetActive (false);
+					if (!counting) gameObject.SetActive (false);
 				}
 			);
 		}

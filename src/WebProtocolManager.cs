@@ -253,7 +253,7 @@ public class WebProtocolManager : MonoBehaviour
         WWW www = new WWW(URL_DEPOSIT, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
 
-        Debug.Log("CallDeposit result : " + www.text);
+        Debug.Log("CallDeposit result : " + (www.isDone ? www.text : string.Empty));
 
         if (!www.isDone || www.error != null)
         {

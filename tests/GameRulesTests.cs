@@ -75,6 +75,17 @@ public class GameRulesTests
 		choice.Off();
 		Run(3);
 		Assert.DoesNotContain("late", fired);
+		choice.On(2, () => fired.Add("short"), new[] { new CountDownTimer.CountDownTimerEvent(5, () => fired.Add("5")) });
+		Run(2.5f);
+		Assert.Equal(new[] { "8", "3", "end", "short" }, fired);
+		// a seat's wait gauge started again while its stop tween still runs stays up
+		PlayerActor seat = Table().players[0];
+		seat.startWaitMarker(5, null);
+		seat.stopWaitingMarker();
+		Run(0.1f);
+		seat.startWaitMarker(5, null);
+		Run(0.5f);
+		Assert.True(Shown("Canvas/Seats/Seat0/WaitTimer"), Show("Canvas/Seats/Seat0"));
 	}
 
 	[Fact]

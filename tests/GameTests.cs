@@ -190,14 +190,16 @@ public class GameTests
 	{
 		Sit("gamejack1", 30000);
 		Jackpot(true);
-		long before = 1000000;
+		long before = 20000000000;
 		lock (Server.store) Server.store.Jackpot = before;
 		Assert.True(RunUntil(() => Shown("Canvas/JackpotWin"), 60), Show());
 		string win = Show("Canvas/JackpotWin");
 		Assert.Matches("Name \"(robot\\d+|gamejack1)\"", win);
 		Assert.Contains("Profile (Game/profile)", win);
 		Assert.True(RunUntil(() => !Show("Canvas/JackpotWin/Money").Contains("\"0\"") && !Shown("Canvas/JackpotWin") , 20), Show());
-		lock (Server.store) Assert.True(Server.store.Jackpot < before);
+		long won;
+		lock (Server.store) won = before - Server.store.Jackpot;
+		Assert.Equal(string.Format("{0:N0}", won), Pm.jackpotWin.winMoneyText.text);
 		Assert.True(RunUntil(() => Pm.players.Any(p => !p.dealer && p.betSize > 0), 30), Show());
 	}
 

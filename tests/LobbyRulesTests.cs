@@ -68,7 +68,7 @@ public class LobbyRulesTests
 		Assert.Equal(2, Pick("1,12,7,5"));     // under 8 users: the fullest
 		Assert.Equal(3, Pick("1,13,9,15"));    // none with 16 or more: the fullest under 16
 		Assert.Equal(3, Pick("1,40,33,20"));   // under 24: the fullest
-		Assert.Equal(2, Pick("3,0,0"));        // only empty ones: the last of them
+		Assert.Equal(1, Pick("3,0,0"));        // only empty ones: equal, so the first stays first
 		Assert.Equal(CommOptions.ServerDefine.PortBase + 10, Pick("3") + 9000);
 	}
 

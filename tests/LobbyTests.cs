@@ -256,7 +256,12 @@ public class LobbyTests
 		Assert.Equal("Lobby", Scene());
 		lock (Server.store) Server.store.Users["lobbyenter1"].Money = 40000;
 		Do("click Canvas/Main/UI_GroupRoom/Level1/Enter");
+		Run(0.3f);
+		Do("click Canvas/Main/UI_GroupRoom/Level1/Enter");
 		SeatShown("lobbyenter1");
+		GameObject table = GameObject.Find("PlayManager");
+		Run(1);
+		Assert.True(table != null, "the table was built twice");
 		Assert.Equal(40000, USER.MyInfo.ip);
 		lock (Server.store) Assert.Contains(Server.store.Channels, c => c.Level.Id == 1 && c.Port == CommOptions.ServerDefine.Port);
 		GameObject.Find("PlayManager").GetComponent<PlayManager>().ExitNow();
