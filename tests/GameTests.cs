@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static Harness;
 
-// Issue 7, game-room jobs, run as the Player joins the Game scene, against the room stand-in. The
+// Game-room jobs, run as the Player joins the Game scene, against the room stand-in. The
 // cards are the server's shuffle, so a round's test follows whichever branch the cards take.
 public class GameTests
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using static Harness;
 
-// Issue 6, lobby jobs, each run as the Player joins the Lobby scene, against the server stand-in.
+// Lobby jobs, each run as the Player joins the Lobby scene, against the server stand-in.
 public class LobbyTests
 {
 	static long Balance(string id)

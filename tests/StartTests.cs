@@ -1,6 +1,6 @@
 using Xunit;
 
-// Issue 5: the Player starts the Logo scene and a registered user signs in to the lobby.
+// The Player starts the Logo scene and a registered user signs in to the lobby.
 public class StartTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Harness;
 
-// Issue 6, title jobs: register and sign in, through the Title scene as the Player builds it.
+// Title jobs: register and sign in, through the Title scene as the Player builds it.
 public class TitleTests
 {
 	static void Form(string id, string pw, string pw2, string name, string phone, string code, string bank = "")
