@@ -35,7 +35,7 @@ public class Panel_Lobby_Main : UI_Panel {
      */
     public void resetLobbyPanel() {
         // The rank is derived from the coin balance, not from a stored level.
-        int level = USER.UserLevel.getLevel(USER.MyInfo.ip);
+        int level = USER.UserLevel.getLevel(USER.MyInfo.money);
         m_MyLevelIcon.sprite = ImageManager.Instance.GetRankImage((DEF.Rank)level);
         m_MyLevelIcon.SetNativeSize();
 
@@ -84,7 +84,7 @@ public class Panel_Lobby_Main : UI_Panel {
     void Update() {
         // Refreshed every frame so the balance follows changes made elsewhere. With N0, 1234567
         // shows as "1,234,567", using the current culture's separator.
-        m_textCoin.text = string.Format("{0:N0}", USER.MyInfo.ip);
+        m_textCoin.text = string.Format("{0:N0}", USER.MyInfo.money);
         m_textJackpot.text = string.Format("{0:N0}", GameManager.Instance.GetFrameworkLobby().animJackpot) + " " + Lang.Instance.getValue("Coin");
     }
 
@@ -130,7 +130,7 @@ public class Panel_Lobby_Main : UI_Panel {
         if (se != null)
             se.GetComponent<SEPlayer>().play(1);
         // Below 100 coins an error is shown instead of the private room.
-        if(USER.MyInfo.ip < 100) {
+        if(USER.MyInfo.money < 100) {
             UIManager.Instance.ErrorMessageBox(Lang.Instance.getValue("NotEnoughCoins"));
         } else {
             UIManager.Instance.PrivateRoom();
@@ -146,7 +146,7 @@ public class Panel_Lobby_Main : UI_Panel {
 
     public void DebugMyCoin(InputField input) {
         // int.Parse throws on empty or non-numeric text.
-        USER.MyInfo.ip = int.Parse(input.text);
+        USER.MyInfo.money = int.Parse(input.text);
         Renew();
     }
 

@@ -40,9 +40,9 @@ public class Panel_Lobby_Shop : UI_Panel {
         // shows "38,000". A field that holds no number shows the whole balance.
         long withdraw;
         if (long.TryParse(m_inputWithdrawCoin.text, out withdraw)) {
-            m_textHaveCoin.text = string.Format("{0:N0}", (USER.MyInfo.ip - withdraw));
+            m_textHaveCoin.text = string.Format("{0:N0}", (USER.MyInfo.money - withdraw));
         } else {
-            m_textHaveCoin.text = string.Format("{0:N0}", USER.MyInfo.ip);
+            m_textHaveCoin.text = string.Format("{0:N0}", USER.MyInfo.money);
         }
     }
 
@@ -142,7 +142,7 @@ public class Panel_Lobby_Shop : UI_Panel {
             return;
         }
         // Only the balance is checked before confirmation. The minimum is checked after.
-        if (withdraw > USER.MyInfo.ip) {
+        if (withdraw > USER.MyInfo.money) {
             UIManager.Instance.ErrorMessageBox(Lang.Instance.getValue("NotEnoughCoins"));
             return;
         }
@@ -156,7 +156,7 @@ public class Panel_Lobby_Shop : UI_Panel {
      * 출금창. ALL버튼누를시 전체금액이 들어감.
      */
     public void OnClickAll() {
-        m_inputWithdrawCoin.text = USER.MyInfo.ip.ToString();
+        m_inputWithdrawCoin.text = USER.MyInfo.money.ToString();
     }
 
     /**
@@ -189,8 +189,8 @@ public class Panel_Lobby_Shop : UI_Panel {
         if (long.TryParse(m_inputWithdrawCoin.text, out withdraw)) {
             // Clamps the typed amount to the current balance. It only runs when the text is a
             // number.
-            if (withdraw > USER.MyInfo.ip) {
-                m_inputWithdrawCoin.text = USER.MyInfo.ip.ToString();
+            if (withdraw > USER.MyInfo.money) {
+                m_inputWithdrawCoin.text = USER.MyInfo.money.ToString();
             }
         }
     }

@@ -30,7 +30,7 @@ public class Panel_Lobby_UserInfo : UI_Panel {
      * 초기화 호출
      */
     void OnEnable() {
-        int level = USER.UserLevel.getLevel(USER.MyInfo.ip);
+        int level = USER.UserLevel.getLevel(USER.MyInfo.money);
         m_LevelIcon.sprite = ImageManager.Instance.GetRankImage((DEF.Rank)level);
         m_LevelIcon.SetNativeSize();
 
@@ -75,7 +75,7 @@ public class Panel_Lobby_UserInfo : UI_Panel {
         // These defaults apply when the level fits no branch below. The bar then stays at 0.
         long leveMaxMoney = 1000;
 
-        int level = USER.UserLevel.getLevel(USER.MyInfo.ip);
+        int level = USER.UserLevel.getLevel(USER.MyInfo.money);
 
         // Mid levels fill by position in the range. With min 1000, max 5000 and 2000 coins,
         // progress is 0.25.
@@ -83,7 +83,7 @@ public class Panel_Lobby_UserInfo : UI_Panel {
             levelminMoney = USER.UserLevel.getLevelMoneyMin(level);
             leveMaxMoney = USER.UserLevel.getLevelMoneyMax(level);
 
-            long dif1 = USER.MyInfo.ip - levelminMoney;
+            long dif1 = USER.MyInfo.money - levelminMoney;
             long dif2 = leveMaxMoney - levelminMoney;
             progress = (float)dif1 / (float)dif2;
         } else if (level == USER.UserLevel.levelSize) { //게임 승리 한경우
@@ -95,7 +95,7 @@ public class Panel_Lobby_UserInfo : UI_Panel {
             // Level 0 counts from zero. With max 1000 and 250 coins, progress is 0.25.
             levelminMoney = 0;
             leveMaxMoney = USER.UserLevel.getLevelMoneyMax(level);
-            progress = (float)USER.MyInfo.ip / (float)leveMaxMoney;
+            progress = (float)USER.MyInfo.money / (float)leveMaxMoney;
         }
 
         m_textMin.text = string.Format("{0:N0}", levelminMoney);
@@ -110,7 +110,7 @@ public class Panel_Lobby_UserInfo : UI_Panel {
     void Bind() {
         // Double quotes are stripped from the displayed name.
         m_UserName.text = USER.MyInfo.name.Replace("\"",string.Empty);
-        m_Coin.text = UTIL.GetNumberString(USER.MyInfo.ip);
+        m_Coin.text = UTIL.GetNumberString(USER.MyInfo.money);
     }
 
     public override void SetVisible(bool isVisible) {

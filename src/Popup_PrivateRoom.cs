@@ -8,7 +8,7 @@ public class Popup_PrivateRoom : MonoBehaviour {
 	public Text text_alert;
 
 	/// <summary>
-	/// Deposit limits are 5000 to 1000000, and the deposit may never exceed USER.MyInfo.ip.
+	/// Deposit limits are 5000 to 1000000, and the deposit may never exceed USER.MyInfo.money.
 	/// </summary>
 	long min = 5000;
 	long max = 1000000;
@@ -47,7 +47,7 @@ public class Popup_PrivateRoom : MonoBehaviour {
 
 		// Empty, non-numeric and out-of-range deposits return without a message.
 		int bank;
-		if(!int.TryParse(m_bankMoney.text, out bank) || bank < min || bank > max || bank > USER.MyInfo.ip){
+		if(!int.TryParse(m_bankMoney.text, out bank) || bank < min || bank > max || bank > USER.MyInfo.money){
 			return;
 		}
 
@@ -66,14 +66,14 @@ public class Popup_PrivateRoom : MonoBehaviour {
 
 	/// <summary>
 	/// Runs on every enable. The alert reflects only the range, while a deposit above
-	/// USER.MyInfo.ip just disables the button.
+	/// USER.MyInfo.money just disables the button.
 	/// </summary>
 	public void ControlBankMoney()
     {
         long curBankMoney;
         long.TryParse(m_bankMoney.text, out curBankMoney);
         bool bValue = (curBankMoney >= min) && (curBankMoney <= max);
-        okButton.interactable = bValue && (curBankMoney <= USER.MyInfo.ip);
+        okButton.interactable = bValue && (curBankMoney <= USER.MyInfo.money);
         text_alert.gameObject.SetActive(!bValue);
     }
 }

@@ -12,13 +12,13 @@ public class LevelInfo
   public int limitMin { get; set; }
   public int limitMax { get; set; }
   /// <summary>
-  /// Open when the balance in USER.MyInfo.ip lies within the limits; levels from GetRoomCount
+  /// Open when the balance in USER.MyInfo.money lies within the limits; levels from GetRoomCount
   /// upward have no upper limit. Example: limits 1,000 to 10,000 and a balance of 12,000 lock a
   /// capped level but open a top one.
   /// </summary>
   public void refreshLock()
   {
-    long money = USER.MyInfo.ip;
+    long money = USER.MyInfo.money;
     if(level >= USER.RoomInfo.GetRoomCount())
     {
       // 이상이면

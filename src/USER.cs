@@ -183,7 +183,7 @@ public static class USER
 
 	public class UserInfo
 	{
-		public long ip = 0;
+		public long money = 0;
 		public string portraitURL = string.Empty;
 		public string phone = string.Empty;
 		public string name = string.Empty;
@@ -204,7 +204,7 @@ public static class USER
 			name = string.Empty;
 			loginId = string.Empty;
 			loginPw = string.Empty;
-			ip = 10000;
+			money = 10000;
 		}
 		
 		public bool Deserealize(string text)
@@ -219,7 +219,7 @@ public static class USER
 				loginId = (string)root["user_id"];
 				manager_code = (string)root["manager_code"];
 				b_info = (string)root["b_info"];
-				ip =  root["money"].AsLong;
+				money =  root["money"].AsLong;
 				phone = (string)root["phone_nm"];
 				name = (string)root["nick_name"];
 			} 

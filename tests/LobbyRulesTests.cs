@@ -27,25 +27,25 @@ public class LobbyRulesTests
 	public void LevelLockHasNoUpperLimitFromTheLastLevelsOn()
 	{
 		LevelInfo[] before = USER.RoomInfo.List();
-		long ip = USER.MyInfo.ip;
+		long money = USER.MyInfo.money;
 		try
 		{
 			LevelInfo low = new LevelInfo { level = 1, limitMin = 1000, limitMax = 10000 };
 			LevelInfo top = new LevelInfo { level = 2, limitMin = 1000, limitMax = 10000 };
 			USER.RoomInfo.Init(new[] { low, top, new LevelInfo { level = 99 } });
-			USER.MyInfo.ip = 12000;
+			USER.MyInfo.money = 12000;
 			low.refreshLock();
 			top.refreshLock();
 			Assert.False(low.isOpen);
 			Assert.True(top.isOpen);
-			USER.MyInfo.ip = 999;
+			USER.MyInfo.money = 999;
 			top.refreshLock();
 			Assert.False(top.isOpen);
 		}
 		finally
 		{
 			USER.RoomInfo.Init(before);
-			USER.MyInfo.ip = ip;
+			USER.MyInfo.money = money;
 		}
 	}
 

@@ -155,7 +155,7 @@ public class LobbyTests
 		Do("click Canvas/Popup_MessageBox(Clone)/Positive");
 		Run(1);
 		Assert.Equal(25000, Balance("lobbyshop1"));
-		Assert.True(RunUntil(() => USER.MyInfo.ip == 25000));
+		Assert.True(RunUntil(() => USER.MyInfo.money == 25000));
 		Assert.Contains("Kind \"Deposit\"", Show("Canvas/Shop/ListView"));
 		Assert.Contains("Money \"5000\"", Show("Canvas/Shop/ListView"));
 		Assert.Contains("Status \"" + L("Consent") + "\"", Show("Canvas/Shop/ListView"));
@@ -173,7 +173,7 @@ public class LobbyTests
 		Do("type Canvas/Shop/WithdrawView/Coin 12000");
 		Do("click Canvas/Shop/WithdrawView/OK");
 		Do("click Canvas/Popup_MessageBox(Clone)/Positive");
-		Assert.True(RunUntil(() => USER.MyInfo.ip == 13000));
+		Assert.True(RunUntil(() => USER.MyInfo.money == 13000));
 		Assert.Equal(13000, Balance("lobbyshop1"));
 		Do("click Canvas/Popup_MessageBox(Clone)/Positive");
 		Run(1);
@@ -262,7 +262,7 @@ public class LobbyTests
 		GameObject table = GameObject.Find("PlayManager");
 		Run(1);
 		Assert.True(table != null, "the table was built twice");
-		Assert.Equal(40000, USER.MyInfo.ip);
+		Assert.Equal(40000, USER.MyInfo.money);
 		lock (Server.store) Assert.Contains(Server.store.Channels, c => c.Level.Id == 1 && c.Port == CommOptions.ServerDefine.Port);
 		GameObject.Find("PlayManager").GetComponent<PlayManager>().ExitNow();
 		Assert.True(RunUntil(() => Scene() == "Lobby" && Shown("Canvas/Main")));
