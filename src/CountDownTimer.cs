@@ -134,9 +134,9 @@ public class CountDownTimer : MonoBehaviour
         float scaleStart = 2.0f;
         float scaleEnd = 1.0f;
 
-		GameObject playmanager = GameObject.Find("SEPlayer");
-		if (playmanager != null){
-			playmanager.GetComponent<SEPlayer>().play(23);
+		GameObject seplayer = GameObject.Find("SEPlayer");
+		if (seplayer != null){
+			seplayer.GetComponent<SEPlayer>().play(23);
 		}
 
         while (timer < timeToGo)

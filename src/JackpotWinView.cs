@@ -41,11 +41,11 @@ public class JackpotWinView : MonoBehaviour {
 
     public void playJackpotSound()
     {
-        GameObject SEPlayer = GameObject.Find("SEPlayer");
-        if (SEPlayer != null)
+        GameObject seplayer = GameObject.Find("SEPlayer");
+        if (seplayer != null)
         {
-            SEPlayer.GetComponent<SEPlayer>().play(17);
-            SEPlayer.GetComponent<SEPlayer>().play(18);
+            seplayer.GetComponent<SEPlayer>().play(17);
+            seplayer.GetComponent<SEPlayer>().play(18);
         }
 
         StartCoroutine(playFireSound());
@@ -85,10 +85,10 @@ public class JackpotWinView : MonoBehaviour {
         jackpotValueUpdater.stopJackpotGet();
         jackpotValueUpdater.startJackpotGet(0);
 
-        GameObject SEPlayer = GameObject.Find("SEPlayer");
-        if (SEPlayer != null)
+        GameObject seplayer = GameObject.Find("SEPlayer");
+        if (seplayer != null)
         {
-            SEPlayer.GetComponent<SEPlayer>().play(19);
+            seplayer.GetComponent<SEPlayer>().play(19);
         }
     }
 

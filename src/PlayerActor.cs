@@ -241,10 +241,10 @@ public class PlayerActor : MonoBehaviour
         setBet(betting);
         if (SoundOn)
         {
-            GameObject playmanager = GameObject.Find("SEPlayer");
-            if (playmanager != null)
+            GameObject seplayer = GameObject.Find("SEPlayer");
+            if (seplayer != null)
             {
-                playmanager.GetComponent<SEPlayer>().play(9);
+                seplayer.GetComponent<SEPlayer>().play(9);
             }
         }
     }
@@ -504,10 +504,10 @@ public class PlayerActor : MonoBehaviour
     public void showCheckMark()
     {
         CheckMark.GetComponent<Animator>().SetTrigger("Go");
-        GameObject playmanager = GameObject.Find("SEPlayer");
-        if (playmanager != null)
+        GameObject seplayer = GameObject.Find("SEPlayer");
+        if (seplayer != null)
         {
-            playmanager.GetComponent<SEPlayer>().play(25);
+            seplayer.GetComponent<SEPlayer>().play(25);
         }
     }
 
@@ -524,10 +524,10 @@ public class PlayerActor : MonoBehaviour
                 {
                     if (this.isAutoOn == false)
                     {
-                        GameObject playmanager = GameObject.Find("SEPlayer");
-                        if (playmanager != null)
+                        GameObject seplayer = GameObject.Find("SEPlayer");
+                        if (seplayer != null)
                         {
-                            playmanager.GetComponent<SEPlayer>().play(24);
+                            seplayer.GetComponent<SEPlayer>().play(24);
                         }
                         this.isAutoOn = true;
                     }
@@ -645,10 +645,10 @@ public class PlayerActor : MonoBehaviour
 
     private void winMoneyDoneAction()
     {
-        GameObject playmanager = GameObject.Find("SEPlayer");
-        if (playmanager != null)
+        GameObject seplayer = GameObject.Find("SEPlayer");
+        if (seplayer != null)
         {
-            playmanager.GetComponent<SEPlayer>().play(9);
+            seplayer.GetComponent<SEPlayer>().play(9);
         }
     }
 
