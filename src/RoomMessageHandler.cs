@@ -187,9 +187,9 @@ public class RoomMessageHandler : MonoBehaviour {
 				
 			case GameServerMI.PROTOCOL.USER_BATTING :
 
-				String num = msg.pop_string();
+				String loginId = msg.pop_string();
 				int latebet_user = msg.pop_int32();
-				playManager.setPlayerBettingView(num, latebet_user);
+				playManager.setPlayerBettingView(loginId, latebet_user);
 				
 				break;
 				
@@ -207,9 +207,9 @@ public class RoomMessageHandler : MonoBehaviour {
 				break;
 				
 			case GameServerMI.PROTOCOL.FIRST_CARD :
-				String target = msg.pop_string();
+				String shape = msg.pop_string();
 				int card = msg.pop_int32();
-				playManager.cardSent(0,target,card);
+				playManager.cardSent(0,shape,card);
 				
 				playManager.ShowWaitingNextAction(false);
 				break;
@@ -227,9 +227,9 @@ public class RoomMessageHandler : MonoBehaviour {
 				
 			case GameServerMI.PROTOCOL.SECOND_CARD :
 
-				String target1 = msg.pop_string();
+				String shape1 = msg.pop_string();
 				int card1 = msg.pop_int32();
-				playManager.cardSent(1,target1,card1);
+				playManager.cardSent(1,shape1,card1);
 				
 				playManager.ShowWaitingNextAction(false);
 				break;
@@ -245,9 +245,9 @@ public class RoomMessageHandler : MonoBehaviour {
 				break;
 				
 			case GameServerMI.PROTOCOL.THIRD_CARD :
-				String target2 = msg.pop_string();
+				String shape2 = msg.pop_string();
 				int card2 = msg.pop_int32();
-				playManager.cardSent(2,target2,card2);
+				playManager.cardSent(2,shape2,card2);
 				
 				playManager.ShowWaitingNextAction(false);
 				break;
@@ -299,9 +299,8 @@ public class RoomMessageHandler : MonoBehaviour {
 				break;
 			
 			case GameServerMI.PROTOCOL.ONE_RESULT:
-				String onepair = "";
-				onepair = msg.pop_string();
-				playManager.proccessResultOne(onepair);
+				String one_result = msg.pop_string();
+				playManager.proccessResultOne(one_result);
 				break;
 			
 			case GameServerMI.PROTOCOL.RESULT :
@@ -311,8 +310,8 @@ public class RoomMessageHandler : MonoBehaviour {
 				break;
 
 			case GameServerMI.PROTOCOL.DEALER_RESULT :
-				String banknum_dealer = msg.pop_string();	//점수결과
-				playManager.proccessDealerResult(banknum_dealer);
+				String dealer_result = msg.pop_string();	//점수결과
+				playManager.proccessDealerResult(dealer_result);
 				break;
 			
 			case GameServerMI.PROTOCOL.REQ_JACKPOT :
@@ -323,8 +322,8 @@ public class RoomMessageHandler : MonoBehaviour {
 				break;
 			
 			case GameServerMI.PROTOCOL.JACKPOT_WINNER :
-				String userid_jackpot = msg.pop_string();
-				playManager.onJackpotWinner(userid_jackpot);
+				String jackpot_winners = msg.pop_string();
+				playManager.onJackpotWinner(jackpot_winners);
 				break;
 			
 			case GameServerMI.PROTOCOL.JACKPOT_END :
