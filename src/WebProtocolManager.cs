@@ -105,8 +105,8 @@ public class WebProtocolManager : MonoBehaviour
 
         Debug.Log("Send  : " + USER.MyInfo.loginId);
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString().Replace("\"0\"", "0"));
-        byte[] sending = Encoding.UTF8.GetBytes(encoding);
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString().Replace("\"0\"", "0"));
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_SIGNUP, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
@@ -186,8 +186,8 @@ public class WebProtocolManager : MonoBehaviour
 
         Debug.Log("Send  : " + USER.MyInfo.loginId);
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString());
-        byte[] sending = Encoding.UTF8.GetBytes(encoding);
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString());
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_LOGIN, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
@@ -206,10 +206,10 @@ public class WebProtocolManager : MonoBehaviour
         }
         else
         {
-            String josnEncode = AesBase64Wrapper.decrypt(www.text).Replace("\"{","{").Replace("}\"","}");
-            Debug.Log("Login result : " + josnEncode);
+            String json = AesBase64Wrapper.decrypt(www.text).Replace("\"{","{").Replace("}\"","}");
+            Debug.Log("Login result : " + json);
 
-            USER.MyInfo.Deserealize(josnEncode);
+            USER.MyInfo.Deserealize(json);
             
 
             PREF.SetLastLoginId(USER.MyInfo.loginId);
@@ -247,8 +247,8 @@ public class WebProtocolManager : MonoBehaviour
         Debug.Log("Send  : " + node.ToString());
 
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString().Replace("\"" + coin + "\"", coin));
-        byte[] sending = Encoding.UTF8.GetBytes(encoding);
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString().Replace("\"" + coin + "\"", coin));
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_DEPOSIT, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
@@ -304,8 +304,8 @@ public class WebProtocolManager : MonoBehaviour
 
         Debug.Log("Send  : " + node.ToString());
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString().Replace("\"" + coin + "\"", coin));
-        byte[] sending = Encoding.UTF8.GetBytes(encoding);
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString().Replace("\"" + coin + "\"", coin));
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_WITHDRAW, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
@@ -358,8 +358,8 @@ public class WebProtocolManager : MonoBehaviour
 
         Debug.Log("Send  : " + node.ToString());
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString().Replace("\"" + offset + "\"", offset.ToString()) );
-        byte[] sending = Encoding.UTF8.GetBytes(encoding);
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString().Replace("\"" + offset + "\"", offset.ToString()) );
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_INOUTLIST, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
@@ -374,10 +374,10 @@ public class WebProtocolManager : MonoBehaviour
         }
         else
         {
-            String josnEncode = AesBase64Wrapper.decrypt(www.text).Replace("\"{", "{").Replace("}\"", "}");
-            Debug.Log("InOutList result : " + josnEncode);
+            String json = AesBase64Wrapper.decrypt(www.text).Replace("\"{", "{").Replace("}\"", "}");
+            Debug.Log("InOutList result : " + json);
 
-            SimpleJSON.JSONArray array = SimpleJSON.JSON.Parse(josnEncode).AsArray;
+            SimpleJSON.JSONArray array = SimpleJSON.JSON.Parse(json).AsArray;
             InOut[] data = new InOut[array.Count];
             for (int i = 0; i < array.Count; i++)
             {
@@ -455,8 +455,8 @@ public class WebProtocolManager : MonoBehaviour
         node["user_id"] = (USER.MyInfo.loginId);
         Debug.Log("Send  : " + node.ToString());
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString());
-        byte[] sending = Encoding.UTF8.GetBytes(encoding);
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString());
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_MYINFO, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
@@ -474,10 +474,10 @@ public class WebProtocolManager : MonoBehaviour
         }
         else
         {
-            String josnEncode = AesBase64Wrapper.decrypt(www.text).Replace("\"{", "{").Replace("}\"","}");
-            Debug.Log("GetMyInfo result : " + josnEncode);
+            String json = AesBase64Wrapper.decrypt(www.text).Replace("\"{", "{").Replace("}\"","}");
+            Debug.Log("GetMyInfo result : " + json);
 
-            USER.MyInfo.Deserealize(josnEncode);
+            USER.MyInfo.Deserealize(json);
 
             if(Framework_Lobby.instance != null)
             {
@@ -825,8 +825,8 @@ public class WebProtocolManager : MonoBehaviour
 
         Debug.Log("Send  : " + info.user_id + " " + info.update_info);
 
-        string encoding = AesBase64Wrapper.encrypt(node.ToString());
-        byte[] sending = Encoding.UTF8.GetBytes(encoding.ToString());
+        string encrypted = AesBase64Wrapper.encrypt(node.ToString());
+        byte[] sending = Encoding.UTF8.GetBytes(encrypted);
 
         WWW www = new WWW(URL_EDITINFO, sending, text_headers);
         yield return StartCoroutine(TimeOut(www, true));
