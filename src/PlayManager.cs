@@ -1481,12 +1481,12 @@ public class PlayManager : MonoBehaviour {
 		//모든 유저들의 cardInt가 있으니 WinMoneyOrder를 호출한다.
 		
 		int[] res = CardDefine.CardInt.WinMoneyOrder(allCards, catchedPlayers);
-		int p1 = 1;
+		int place = 1;
 		foreach(int e in res){
 			if(!players[turnMap[e]].dealer){
-				Debug.Log( turnMap[e] + " 플레이어 순위 " + p1);
-				players[turnMap[e]].winPlace = p1;
-				p1++;
+				Debug.Log( turnMap[e] + " 플레이어 순위 " + place);
+				players[turnMap[e]].winPlace = place;
+				place++;
 				
 			}
 		}
@@ -1736,11 +1736,11 @@ public class PlayManager : MonoBehaviour {
 		return false;
 	}
 	
-	public void onJackpotWinner(string r)
+	public void onJackpotWinner(string winners)
 	{
-		string r1 = "{\"data\":" + r + "}";
-		Debug.Log("jackpot !!!!!!!!!!!!!!!! " + r1);
-		Dictionary<string, object> responsedata = Json.Deserialize( r1 ) as Dictionary<string, object>;
+		string json = "{\"data\":" + winners + "}";
+		Debug.Log("jackpot !!!!!!!!!!!!!!!! " + json);
+		Dictionary<string, object> responsedata = Json.Deserialize( json ) as Dictionary<string, object>;
 
 		List<object> data = responsedata ["data"] as List<object>;
 
