@@ -97,7 +97,7 @@ public class Card : MonoBehaviour {
 	
 	//positionInDeck : 0 - Top /1 - Bottom
 	public void moveTo ( CardDeck Destination, int positionInDeck, UnityAction onDone ) {
-		if(positionInDeck==0) Destination.addToTop (this);
+		if(positionInDeck==CardDeck.TOP) Destination.addToTop (this);
 		else Destination.addToBottom (this);
 		
 		TweenThrowStart(this.gameObject.transform.position, Destination.gameObject.transform.position, onDone);

@@ -324,7 +324,7 @@ public class PlayerActor : MonoBehaviour
 	public void sendAllCardsToDeck(){
 		for (int i = 0, count = myCards.Count; i < count; i++) {
 			Card card = myCards.getFromTop();
-			card.moveTo(this.mainDeck.GetComponent<CardDeck>(),0,null);//일단 반복 지급형으로 한장씩 더해 준다.
+			card.moveTo(this.mainDeck.GetComponent<CardDeck>(),CardDeck.TOP,null);//일단 반복 지급형으로 한장씩 더해 준다.
 		}
 	}
 
