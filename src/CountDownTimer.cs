@@ -46,7 +46,7 @@ public class CountDownTimer : MonoBehaviour
         {
             timeCounter += Time.deltaTime;
             if (countToGo > 0)
-                countCircle.fillAmount = 1 - (timeCounter / (float)countToGo);
+                countCircle.fillAmount = 1 - (timeCounter / countToGo);
         }
     }
 

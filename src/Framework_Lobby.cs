@@ -222,7 +222,7 @@ public class Framework_Lobby : MonoBehaviour
                 soFar = 1;
             }
 
-            animJackpot = (long)((float)upToGo * soFar) + viewValueSampled;
+            animJackpot = (long)(upToGo * soFar) + viewValueSampled;
             yield return new WaitForEndOfFrame();
         }
     }

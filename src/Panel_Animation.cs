@@ -45,7 +45,7 @@ public class Panel_Animation : MonoBehaviour
     isChage = change;
     if(toggleImage != null) toggleImage.gameObject.SetActive(false);
 
-    ((UI_Panel)GameManager.Instance.GetFrameworkLobby().GetPanel(Framework_Lobby.PanelMode.Main)).gameObject.SetActive(true);
+    GameManager.Instance.GetFrameworkLobby().GetPanel(Framework_Lobby.PanelMode.Main).gameObject.SetActive(true);
     StartCoroutine(ScrollDown());
   }
 

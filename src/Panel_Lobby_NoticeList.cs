@@ -39,7 +39,7 @@ public class Panel_Lobby_NoticeList : UI_Panel {
     public void Bind(List<noticeInfo> list) {
         m_noticeList = new List<UI_ListItem_Notice>();
         for (int i = 0; i < list.Count; i++) {
-            GameObject go = GameObject.Instantiate(ListItem_Notice) as GameObject;
+            GameObject go = GameObject.Instantiate(ListItem_Notice);
             go.transform.SetParent(m_container);
             go.transform.localScale = Vector2.one;
             UI_ListItem_Notice item = go.GetComponent<UI_ListItem_Notice>();

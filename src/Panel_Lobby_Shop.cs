@@ -85,7 +85,7 @@ public class Panel_Lobby_Shop : UI_Panel {
         WebProtocolManager.Instance.InOutList(0, delegate(InOut[] list) {
             BreakdwonClear(); // Callback과 Clear의 순서를 바로바로 보장받지 못함으로 한번더 불러줍니다.
             foreach (InOut i in list) {
-                GameObject go = GameObject.Instantiate(listItme_inout) as GameObject;
+                GameObject go = GameObject.Instantiate(listItme_inout);
                 go.transform.SetParent(m_container);
                 go.transform.localScale = Vector2.one;
                 UI_ListItem_InOut item = go.GetComponent<UI_ListItem_InOut>();

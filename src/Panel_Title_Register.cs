@@ -224,7 +224,7 @@ public class Panel_Title_Register : UI_Panel
         string str = input.text;
         // Removes every space, not just one. For example, "ab c d" becomes "abcd".
         while (str.IndexOf(" ") >= 0) {
-            idx2 = (int)str.IndexOf(" ");
+            idx2 = str.IndexOf(" ");
             string tmp = str.Substring(0, idx2);
             idx = idx2 + 1;
             tmp += str.Substring(idx2 + 1);

@@ -185,7 +185,7 @@ public class PingMark : MonoBehaviour {
             if (iconimg != null)
             {
                 // Alternates Icon[0] and Icon[1] every 0.5 s for 5 s, ending on Icon[1].
-                iconimg.sprite = Icon[(int)(i % 2)];
+                iconimg.sprite = Icon[i % 2];
             }
 
             i++;

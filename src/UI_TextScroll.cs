@@ -8,7 +8,7 @@ public class UI_TextScroll : MonoBehaviour {
 	private float scale;
 
 	void Start () {
-        text = base.GetComponent<Text>();
+        text = GetComponent<Text>();
         width = GetTextWidth();
         text.rectTransform.sizeDelta = new Vector2(width, text.rectTransform.sizeDelta.y);
 
