@@ -107,7 +107,7 @@ public class Card : MonoBehaviour {
 		GameObject soundplayer = GameObject.Find("SEPlayer");
 		if(soundplayer!=null) soundplayer.GetComponent<SEPlayer>().play(8);
 		
-		Vector3Tween tween = TweenFactory.Tween(mySerial+"_pos", from, to, 0.5f, TweenScaleFunctions.QuinticEaseOut, delegate(ITween<Vector3> t)
+		TweenFactory.Tween(mySerial+"_pos", from, to, 0.5f, TweenScaleFunctions.QuinticEaseOut, delegate(ITween<Vector3> t)
 		                                        {
 			transform.position = t.CurrentValue;
 		},
@@ -121,7 +121,7 @@ public class Card : MonoBehaviour {
 		GameObject soundplayer = GameObject.Find("SEPlayer");
 		if(soundplayer!=null) soundplayer.GetComponent<SEPlayer>().play(8);
 		
-		Vector3Tween tween = TweenFactory.Tween(mySerial+"_pos", from, to, time, TweenScaleFunctions.QuinticEaseOut, delegate(ITween<Vector3> t)
+		TweenFactory.Tween(mySerial+"_pos", from, to, time, TweenScaleFunctions.QuinticEaseOut, delegate(ITween<Vector3> t)
 		                                        {
 			transform.position = t.CurrentValue;
 		},
@@ -133,13 +133,13 @@ public class Card : MonoBehaviour {
 	
 	public void OpenFast (Vector3 toV, Quaternion toQ, float time, UnityAction onDone) {
 		
-		QuaternionTween qtween = TweenFactory.Tween(mySerial+"OpenRot", transform.rotation, toQ, time, TweenScaleFunctions.Linear, delegate(ITween<Quaternion> t)
+		TweenFactory.Tween(mySerial+"OpenRot", transform.rotation, toQ, time, TweenScaleFunctions.Linear, delegate(ITween<Quaternion> t)
 		                                            {
 			transform.rotation = t.CurrentValue;
 		},
 		null);
 		
-		Vector3Tween tween = TweenFactory.Tween(mySerial+"_OpenPos", transform.position, toV, time, TweenScaleFunctions.Linear, delegate(ITween<Vector3> t)
+		TweenFactory.Tween(mySerial+"_OpenPos", transform.position, toV, time, TweenScaleFunctions.Linear, delegate(ITween<Vector3> t)
 		                                        {
 			transform.position = t.CurrentValue;
 		},

@@ -72,8 +72,7 @@ public class Framework_Lobby : MonoBehaviour
                 UIManager.Instance.MessageBox(Lang.Instance.getValue("QuitGame"), Lang.Instance.getValue("EXIT"), Lang.Instance.getValue("OK"), new NoArgumentDelegate(GameEnd), Lang.Instance.getValue("Cancel"), null);
             }
         }
-        float updatedSecs = Time.deltaTime;
-        GameManager.Instance.Process(updatedSecs);
+        GameManager.Instance.Process(Time.deltaTime);
     }
 
     void GameEnd()

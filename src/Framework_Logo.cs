@@ -39,10 +39,7 @@ public class Framework_Logo : MonoBehaviour {
 			m_elapsedFadeTime += deltaTime;
 			// Color.Lerp clamps t, so a frame that overshoots the duration still gives full white.
 			float t = m_elapsedFadeTime / m_fadeDuration;
-			Color a = Color.clear;
-			Color b = Color.white;
-			Color col = Color.Lerp(a,b,t);
-			m_imgLogo.color = col;
+			m_imgLogo.color = Color.Lerp(Color.clear,Color.white,t);
 			if(m_elapsedFadeTime >= m_fadeDuration) {
 				// The In and Out phases share this timer, so it is reset between them.
 				m_elapsedFadeTime = 0f;
@@ -61,10 +58,7 @@ public class Framework_Logo : MonoBehaviour {
 			m_elapsedFadeTime += deltaTime;
 			float t2 = m_elapsedFadeTime / m_fadeDuration;
 			
-			Color c = Color.white;
-			Color d = Color.clear;
-			Color col2 = Color.Lerp(c,d,t2);
-			m_imgLogo.color = col2;
+			m_imgLogo.color = Color.Lerp(Color.white,Color.clear,t2);
 			
 			if(m_elapsedFadeTime >= m_fadeDuration) {
 				m_elapsedFadeTime = 0f;

@@ -1254,8 +1254,7 @@ public class PlayManager : MonoBehaviour {
 				//버튼 세팅...
 				if( playingUserCount > 2 ){
 					for( int i=0 ; i<players.Length; i++ ){
-						bool catchable = players[i].catchable;
-						dealerChoiceView.setCatchButtonEnabled( i , catchable);
+						dealerChoiceView.setCatchButtonEnabled( i , players[i].catchable);
 					}
 				}else{
 					for( int i=0 ; i<players.Length; i++ ){
